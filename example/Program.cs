@@ -30,11 +30,13 @@ namespace Sage.GoldInterop.Example
 				string uri = null;
 				for (int i = 2; i < args.Length; i++)
 				{
-					int colon = args[i].IndexOf(':');
 					if (args[i].StartsWith("tcp://"))
 						uri = args[i];
 					else
+					{
+						int colon = args[i].IndexOf(':');
 						SecurityServices.SetUser(args[i].Substring(0, colon), args[i].Substring(colon + 1));
+					}
 				}
 				if (uri != null)
 					Serve(uri);
