@@ -4,6 +4,7 @@ using Sage.Remoting;
 using Sage.Activation;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 // interfaces:
 using Interop.tsGoldSuiteManager;
@@ -47,6 +48,7 @@ namespace Sage.GoldInterop
 
 		public TSGoldTargetFactoryBasic()
 		{
+			Interlocked.Increment(ref m_Instances);
 		}
 
 
@@ -64,11 +66,19 @@ namespace Sage.GoldInterop
 		// keep one copy of this around
 		protected static SuiteManagerClass	m_SuiteMgr = null;
 		protected static IObjectFactory m_ObjectFactory = null;
+		// factory instances not yet disposed; the last one releases the shared copy
+		private static int m_Instances = 0;
+		private bool m_Disposed = false;
 
 
 		#region IDisposable Members
 		public void Dispose()
 		{
+			if (m_Disposed)
+				return;
+			m_Disposed = true;
+			if (Interlocked.Decrement(ref m_Instances) > 0)
+				return;
 			if (m_SuiteMgr != null)
 			{
 				Marshal.ReleaseComObject(m_SuiteMgr);

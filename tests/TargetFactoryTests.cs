@@ -57,6 +57,10 @@ namespace Sage.GoldInterop.Tests
 			Assert.IsType<SuiteManagerClass>(target.ObjectFactory);
 			Assert.IsType<FactoryManagerClass>(target.FactoryManager);
 			Assert.NotNull(target.SecurityManager);
+
+			// disposing one factory leaves the shared suite objects to the others
+			new TSGoldTargetFactory().Dispose();
+			Assert.Same(target.ObjectFactory, Gold(Connection("gold://jobs") + Licence + Login).ObjectFactory);
 		}
 
 		[Fact]
