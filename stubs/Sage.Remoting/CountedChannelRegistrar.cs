@@ -1,6 +1,5 @@
 // Stand-in for Sage.Remoting, the router's .NET Remoting channel registrar.
 using System;
-using System.Collections;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Http;
 using System.Runtime.Remoting.Channels.Tcp;
@@ -8,11 +7,11 @@ using System.Runtime.Remoting.Channels.Tcp;
 namespace Sage.Remoting
 {
 	/// <summary>
-	/// Registers client channels once a scheme, counting registrations
+	/// Registers client channels once a scheme
 	/// </summary>
 	public class CountedChannelRegistrar
 	{
-		private static Hashtable _counts = new Hashtable();
+		private static object _lock = new object();
 
 		/// <summary>
 		/// Registers a client channel for the URI's scheme unless one is registered already
@@ -20,7 +19,7 @@ namespace Sage.Remoting
 		public static void RegisterClient(string uri)
 		{
 			string scheme = new Uri(uri).Scheme;
-			lock (_counts)
+			lock (_lock)
 			{
 				if (ChannelServices.GetChannel(scheme) == null)
 				{
@@ -29,7 +28,6 @@ namespace Sage.Remoting
 					else
 						ChannelServices.RegisterChannel(new HttpClientChannel(), false);
 				}
-				_counts[scheme] = (_counts[scheme] == null ? 0 : (int)_counts[scheme]) + 1;
 			}
 		}
 	}
