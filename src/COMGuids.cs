@@ -14,13 +14,13 @@ namespace Sage.GoldInterop
 		private static Guid _GoldSec_clsid = new Guid("883992CB-8859-424C-BC1A-77509B400687");
 
 		//[ guid("6AD7CA27-5555-4902-B530-E9C920AE6EF8") ]
-		private static Guid _GoldDataConection_clsid = new Guid("6AD7CA27-5555-4902-B530-E9C920AE6EF8");
+		private static Guid _GoldDataConnection_clsid = new Guid("6AD7CA27-5555-4902-B530-E9C920AE6EF8");
 
 		//[ guid("D9B18ACF-5B8C-496B-9130-6FC69CC7E42D") ]
 		private static Guid _GoldControlFile_clsid = new Guid("D9B18ACF-5B8C-496B-9130-6FC69CC7E42D");
 
 		//[ guid("8D793357-23BF-4ab1-8326-810E83861A47") ]
-		private static Guid _CoreDataConection_clsid = new Guid("8D793357-23BF-4ab1-8326-810E83861A47");
+		private static Guid _CoreDataConnection_clsid = new Guid("8D793357-23BF-4ab1-8326-810E83861A47");
 		
 		/// <summary>
 		/// Guid that will get a IUnknown pointer
@@ -51,7 +51,7 @@ namespace Sage.GoldInterop
 		{
 			get
 			{
-				return _GoldDataConection_clsid;
+				return _GoldDataConnection_clsid;
 			}
 		}
 
@@ -67,13 +67,13 @@ namespace Sage.GoldInterop
 		}
 
 		/// <summary>
-		/// Guid for the DataConection in the core suite
+		/// Guid for the DataConnection in the core suite
 		/// </summary>
 		public static Guid CoreDataConnection_clsid
 		{
 			get
 			{
-				return _CoreDataConection_clsid;
+				return _CoreDataConnection_clsid;
 			}
 		}
 

@@ -184,7 +184,7 @@ namespace Sage.GoldInterop
 				}
 				else
 				{
-					theReturn = CreateUnmangedObject(catTarget);
+					theReturn = CreateUnmanagedObject(catTarget);
 				}
 			}
 			finally
@@ -196,7 +196,7 @@ namespace Sage.GoldInterop
 			return theReturn;
 		}
 
-		private object CreateUnmangedObject(IRoutingCatalogTarget catTarget)
+		private object CreateUnmanagedObject(IRoutingCatalogTarget catTarget)
 		{
 			object theReturn = null;
 			/*
