@@ -33,7 +33,7 @@ namespace Sage.GoldInterop
 				string password = iter.GetAttribute("Password");
 
 				string strIsEncrypted = iter.GetAttribute("Encrypted");
-                bool encrypted = strIsEncrypted == "true" ? true : false;
+				bool encrypted = strIsEncrypted == "true";
 
 				// param to force a cache refresh from the SS
 				// (useful if there are any changes detected after the first load)

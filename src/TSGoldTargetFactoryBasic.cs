@@ -106,7 +106,7 @@ namespace Sage.GoldInterop
 			if (iter.MoveNext())
 			{
 				string uriConnection = iter.GetAttribute("URL");
-				System.Boolean useNew = true;
+				bool useNew = true;
 				if (m_SuiteMgr.DataConnection != null)
 				{
 					useNew = m_SuiteMgr.DataConnection.ConnectionString != uriConnection;
@@ -217,8 +217,7 @@ namespace Sage.GoldInterop
 
 			if (catTarget.Location == "local")
 			{
-				object retObj = theAssembly.CreateInstance(catTarget.QualifiedTypeName);
-				return retObj;
+				return theAssembly.CreateInstance(catTarget.QualifiedTypeName);
 			}
 
 			CountedChannelRegistrar.RegisterClient(catTarget.URI);
