@@ -4,7 +4,7 @@ using Interop.tsAuthInterfaces;
 namespace Sage.GoldInterop
 {
 	/// <summary>
-	/// Summary description for TSGoldUnmanagedTypes.
+	/// Summary description for TSGoldTargetFactory.
 	/// </summary>
 	public class TSGoldTargetFactory : TSGoldTargetFactoryBasic
 	{
@@ -29,7 +29,7 @@ namespace Sage.GoldInterop
 			IMessageTypeDescriptorIterator iter = descNav.Select("//Security");
 			if (iter.MoveNext())
 			{
-				string uiD = iter.GetAttribute("UID");
+				string uid = iter.GetAttribute("UID");
 				string password = iter.GetAttribute("Password");
 
 				string strIsEncrypted = iter.GetAttribute("Encrypted");
@@ -44,9 +44,9 @@ namespace Sage.GoldInterop
 					Sage.Business.Security.SecurityServices.ForceCacheRefresh();
 				}
 
-				if (Login(uiD,password, encrypted))
+				if (Login(uid,password, encrypted))
 				{
-					_userID = uiD;
+					_userID = uid;
 					_password = password;
 				}
 			}
